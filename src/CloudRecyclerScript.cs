@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class CloudRecyclerScript : MonoBehaviour {
+
+    void OnTriggerEnter2D(Collider2D other)
+    {
+      GameObject destroyer = other.gameObject;
+      if (destroyer.tag == "Cloud")
+      {
+          Vector3 cloudPosition = destroyer.GetComponent<Rigidbody2D>().position;
+          // Wraps the cloud back to x = 12 at the same height, giving an endless scroll.
+          destroyer.GetComponent<Rigidbody2D>().position = new Vector3(12, cloudPosition.y, cloudPosition.z);
+      }
+    }
+}
