@@ -92,7 +92,6 @@ public class GameManager : MonoBehaviour
             // Counts every pass, including those where the cap blocked a spawn, so it is not the
             // number of bullets spawned.
             bulletCounter++;
-            currentBullets++;
             yield return new WaitForSeconds(UnityEngine.Random.Range(bulletMinInterval, bulletMaxInterval));
         }
     }
@@ -115,6 +114,7 @@ public class GameManager : MonoBehaviour
         GameObject b = (GameObject)Instantiate(prefab, new Vector2(bulletSpawnX, bulletY), Quaternion.identity);
         BulletScript bs = b.GetComponent<BulletScript>();
         bs.SetSpeed(UnityEngine.Random.Range(minBulletSpeed, maxBulletSpeed));
+        currentBullets++;
     }
 
     void SpawnGiantBullet()
@@ -122,6 +122,7 @@ public class GameManager : MonoBehaviour
         GameObject b = (GameObject)Instantiate(bulletPrefabs[1], new Vector2(15, 1), Quaternion.identity);
         BulletScript bs = b.GetComponent<BulletScript>();
         bs.SetSpeed(-10);
+        currentBullets++;
     }
 
     public void ReduceBullets()
