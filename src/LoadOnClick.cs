@@ -22,6 +22,12 @@ public class LoadOnClick : MonoBehaviour {
         Application.Quit();
     }
 
+    public void ShareOnTwitter()
+    {
+        Application.OpenURL("https://twitter.com/intent/tweet?text=I+scored+" + PlayerPrefs.GetInt("Last Score") + "+points!");
+        GameObject.Find("AchievementManager").GetComponent<AchievementManager>().SetTweet();
+    }
+
 
     /// <summary>
     /// Sign-in is started but not awaited before the leaderboard UI is requested.
