@@ -13,7 +13,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name;
-        public int buildIndex;
     }
 
     /// <summary>
@@ -25,7 +24,7 @@ namespace UnityEngine.SceneManagement
         public static List<GameObject> objects = new List<GameObject>();
         internal static int loaded = -1, pending = -1;
 
-        public static Scene GetActiveScene() => new Scene { name = scenes[loaded].name, buildIndex = loaded };
+        public static Scene GetActiveScene() => new Scene { name = scenes[loaded].name };
 
         public static void LoadScene(int sceneBuildIndex) => pending = sceneBuildIndex;
 
@@ -41,7 +40,7 @@ namespace UnityEngine
     /// </summary>
     public static class Engine
     {
-        public const float step = 1 / 60f;
+        const float step = 1 / 60f;
         internal static List<GameObject> doomed = new List<GameObject>();
         static List<(MonoBehaviour owner, IEnumerator body, float wake)> routines = new List<(MonoBehaviour, IEnumerator, float)>();
         static HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
