@@ -74,11 +74,17 @@ public class GameTests
         }
     }
 
-    static void Die()
+    static GameObject Mortal()
     {
         var guy = GameObject.Find("Guy");
         guy.tag = "Player";
         guy.GetComponent<Rigidbody2D>().gravityScale = 3;
+        return guy;
+    }
+
+    static void Die()
+    {
+        Mortal();
         Engine.Run(2);
     }
 
@@ -206,9 +212,7 @@ public class GameTests
         PlayerPrefs.SetInt("High Score", 2);
         Round();
         Pass(3);
-        var guy = GameObject.Find("Guy");
-        guy.tag = "Player";
-        guy.GetComponent<Rigidbody2D>().gravityScale = 3;
+        var guy = Mortal();
         Engine.Run(0.7f);
         Assert.True(guy.GetComponent<PlayerScript>().IsDead());
         var floor = GameObject.Find("Floor").transform.position.x;
