@@ -32,5 +32,13 @@ public class PauseButtonScript : MonoBehaviour
 
     }
 
+    void OnDestroy()
+    {
+        if (paused)
+        {
+            Time.timeScale = originalTimeScale;
+        }
+    }
+
 
 }

@@ -35,8 +35,9 @@ namespace UnityEngine.SceneManagement
 namespace UnityEngine
 {
     /// <summary>
-    /// Each frame: the pending scene load, Start for new scripts, a physics step, Update, the coroutines
-    /// that are due, then the objects destroyed during the frame are removed.
+    /// Each frame: the pending scene load (OnDestroy for the old scene's scripts), Start for new
+    /// scripts, a physics step, Update, the coroutines that are due, then the objects destroyed during
+    /// the frame are removed.
     /// </summary>
     public static class Engine
     {
@@ -109,6 +110,8 @@ namespace UnityEngine
         {
             SceneManager.loaded = SceneManager.pending;
             SceneManager.pending = -1;
+            foreach (var script in SceneManager.objects.SelectMany(o => o.GetComponents<MonoBehaviour>()).ToList())
+                Send(script, "OnDestroy");
             SceneManager.objects.Clear();
             routines.Clear();
             started.Clear();

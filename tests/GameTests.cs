@@ -338,7 +338,7 @@ public class GameTests
     }
 
     [Fact]
-    public void PauseStopsBulletsAndTimersUntilResumed()
+    public void PauseStopsBulletsAndTimersUntilResumedOrTheSceneIsLeft()
     {
         Round();
         Engine.Run(2.1f);
@@ -351,6 +351,12 @@ public class GameTests
         Engine.Click("Pause");
         Assert.Equal("pause", Find<Image>("Pause").sprite.name);
         Assert.True(bullet.position.x < x);
+        Die();
+        Engine.Click("Pause");
+        Engine.Click("Retry");
+        time = Time.time;
+        Engine.Frame();
+        Assert.True(Time.time > time);
     }
 
     [Fact]
