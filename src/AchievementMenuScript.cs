@@ -52,7 +52,7 @@ public class AchievementMenuScript : MonoBehaviour {
             int column = 1 + (j % 5);            
             float xPos = Screen.width / 5 + Screen.width / 10 * column;
             float yPos = Screen.height / 1.5f - Screen.height / 10 * line;
-            GameObject achievement = (GameObject)Instantiate(buttonPrefab, new Vector3(xPos, yPos, 0), Quaternion.identity);
+            GameObject achievement = Instantiate(buttonPrefab, new Vector3(xPos, yPos, 0), Quaternion.identity);
             Image image = achievement.GetComponent<Image>();
             image.sprite = ach.GetIcon();
             if (!AchievementManager.achievementAcquired(entry.Value.GetId()))

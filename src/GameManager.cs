@@ -111,7 +111,7 @@ public class GameManager : MonoBehaviour
             // Int overload, so maxBulletY is exclusive: min 0 and max 4 give heights 0 to 3.
             bulletY = UnityEngine.Random.Range(minBulletY, maxBulletY);
         }
-        GameObject b = (GameObject)Instantiate(prefab, new Vector2(bulletSpawnX, bulletY), Quaternion.identity);
+        GameObject b = Instantiate(prefab, new Vector2(bulletSpawnX, bulletY), Quaternion.identity);
         BulletScript bs = b.GetComponent<BulletScript>();
         bs.SetSpeed(UnityEngine.Random.Range(minBulletSpeed, maxBulletSpeed));
         currentBullets++;
@@ -119,7 +119,7 @@ public class GameManager : MonoBehaviour
 
     void SpawnGiantBullet()
     {
-        GameObject b = (GameObject)Instantiate(bulletPrefabs[1], new Vector2(15, 1), Quaternion.identity);
+        GameObject b = Instantiate(bulletPrefabs[1], new Vector2(15, 1), Quaternion.identity);
         BulletScript bs = b.GetComponent<BulletScript>();
         bs.SetSpeed(-10);
         currentBullets++;
