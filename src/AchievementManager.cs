@@ -13,7 +13,7 @@ using GooglePlayGames;
 /// ones to Play Games.
 /// </summary>
 public class AchievementManager : MonoBehaviour {
-    public Dictionary<int, global::Achievement> achievements;
+    public Dictionary<int, Achievement> achievements;
     public AudioClip achievementSound;
     private int score = 0;
     private bool playerIsDead = false;
@@ -38,23 +38,23 @@ public class AchievementManager : MonoBehaviour {
     public void InitAchievementsDictionary()
     {
         int i = 0;
-        achievements = new Dictionary<int, global::Achievement>();
-        achievements.Add(i++, new global::Achievement(1, "First Death", "Die!", Resources.Load<Sprite>("AchievementIcons/achievement_dead"), "ACHIEVEMENT_ID_01", (am) => { return am.playerIsDead; }));
-        achievements.Add(i++, new global::Achievement(2, "At least you try", "Play the game 10 times.", Resources.Load<Sprite>("AchievementIcons/achievement_dead_10"), "ACHIEVEMENT_ID_02", (am) => { return PlayerPrefs.GetInt("TimesPlayed") >= 10; } ));
-        achievements.Add(i++, new global::Achievement(3, "You really try", "Play the game 50 times.", Resources.Load<Sprite>("AchievementIcons/achievement_dead_50"), "ACHIEVEMENT_ID_03", (am) => { return PlayerPrefs.GetInt("TimesPlayed") >= 50; }));
-        achievements.Add(i++, new global::Achievement(4, "Just give up!", "Play the game 100 times.", Resources.Load<Sprite>("AchievementIcons/achievement_dead_100"), "ACHIEVEMENT_ID_04", (am) => { return PlayerPrefs.GetInt("TimesPlayed") >= 100; }));
+        achievements = new Dictionary<int, Achievement>();
+        achievements.Add(i++, new Achievement(1, "First Death", "Die!", Resources.Load<Sprite>("AchievementIcons/achievement_dead"), "ACHIEVEMENT_ID_01", (am) => { return am.playerIsDead; }));
+        achievements.Add(i++, new Achievement(2, "At least you try", "Play the game 10 times.", Resources.Load<Sprite>("AchievementIcons/achievement_dead_10"), "ACHIEVEMENT_ID_02", (am) => { return PlayerPrefs.GetInt("TimesPlayed") >= 10; } ));
+        achievements.Add(i++, new Achievement(3, "You really try", "Play the game 50 times.", Resources.Load<Sprite>("AchievementIcons/achievement_dead_50"), "ACHIEVEMENT_ID_03", (am) => { return PlayerPrefs.GetInt("TimesPlayed") >= 50; }));
+        achievements.Add(i++, new Achievement(4, "Just give up!", "Play the game 100 times.", Resources.Load<Sprite>("AchievementIcons/achievement_dead_100"), "ACHIEVEMENT_ID_04", (am) => { return PlayerPrefs.GetInt("TimesPlayed") >= 100; }));
         // Dodge conditions read this instance's score, set through SetScore, not the passed-in
         // manager.
-        achievements.Add(i++, new global::Achievement(5, "The 20th Dodge", "Dodge 20 enemies.", Resources.Load<Sprite>("AchievementIcons/achievement_dodge_20"), "ACHIEVEMENT_ID_05", (am) => { return score >= 20; }));
-        achievements.Add(i++, new global::Achievement(6, "The 50th Dodge", "Dodge 50 enemies.", Resources.Load<Sprite>("AchievementIcons/achievement_dodge_50"), "ACHIEVEMENT_ID_06", (am) => { return score >= 50; }));
-        achievements.Add(i++, new global::Achievement(7, "The 100th Dodge", "Dodge 100 enemies.", Resources.Load<Sprite>("AchievementIcons/achievement_dodge_100"), "ACHIEVEMENT_ID_07", (am) => { return score >= 100; }));
-        achievements.Add(i++, new global::Achievement(8, "The 250th Dodge", "Dodge 250 enemies.", Resources.Load<Sprite>("AchievementIcons/achievement_dodge_250"), "ACHIEVEMENT_ID_08", (am) => { return score >= 250; }));
-        achievements.Add(i++, new global::Achievement(9, "The 500 Dodge", "Dodge 500 enemies.", Resources.Load<Sprite>("AchievementIcons/achievement_dodge_500"), "ACHIEVEMENT_ID_09", (am) => { return score >= 500; }));
-        achievements.Add(i++, new global::Achievement(10, "The 750 Dodge", "Dodge 750 enemies.", Resources.Load<Sprite>("AchievementIcons/achievement_dodge_750"), "ACHIEVEMENT_ID_10", (am) => { return score >= 750; }));
-        achievements.Add(i++, new global::Achievement(11, "The 900th Dodge", "Dodge 900 enemies.", Resources.Load<Sprite>("AchievementIcons/achievement_dodge_900"), "ACHIEVEMENT_ID_11", (am) => { return score >= 900; }));
+        achievements.Add(i++, new Achievement(5, "The 20th Dodge", "Dodge 20 enemies.", Resources.Load<Sprite>("AchievementIcons/achievement_dodge_20"), "ACHIEVEMENT_ID_05", (am) => { return score >= 20; }));
+        achievements.Add(i++, new Achievement(6, "The 50th Dodge", "Dodge 50 enemies.", Resources.Load<Sprite>("AchievementIcons/achievement_dodge_50"), "ACHIEVEMENT_ID_06", (am) => { return score >= 50; }));
+        achievements.Add(i++, new Achievement(7, "The 100th Dodge", "Dodge 100 enemies.", Resources.Load<Sprite>("AchievementIcons/achievement_dodge_100"), "ACHIEVEMENT_ID_07", (am) => { return score >= 100; }));
+        achievements.Add(i++, new Achievement(8, "The 250th Dodge", "Dodge 250 enemies.", Resources.Load<Sprite>("AchievementIcons/achievement_dodge_250"), "ACHIEVEMENT_ID_08", (am) => { return score >= 250; }));
+        achievements.Add(i++, new Achievement(9, "The 500 Dodge", "Dodge 500 enemies.", Resources.Load<Sprite>("AchievementIcons/achievement_dodge_500"), "ACHIEVEMENT_ID_09", (am) => { return score >= 500; }));
+        achievements.Add(i++, new Achievement(10, "The 750 Dodge", "Dodge 750 enemies.", Resources.Load<Sprite>("AchievementIcons/achievement_dodge_750"), "ACHIEVEMENT_ID_10", (am) => { return score >= 750; }));
+        achievements.Add(i++, new Achievement(11, "The 900th Dodge", "Dodge 900 enemies.", Resources.Load<Sprite>("AchievementIcons/achievement_dodge_900"), "ACHIEVEMENT_ID_11", (am) => { return score >= 900; }));
         // Strictly greater: a score of 999 does not unlock this, 1000 does.
-        achievements.Add(i++, new global::Achievement(12, "It's over 999!", "Find what lies beyond score 999.", Resources.Load<Sprite>("AchievementIcons/achievement_dodge_999+"), "ACHIEVEMENT_ID_12", (am) => { return score > 999; }));
-        achievements.Add(i++, new global::Achievement(13, "Just tweet!", "Share your results on twitter!", Resources.Load<Sprite>("AchievementIcons/achievement_dodge_tweet"), "ACHIEVEMENT_ID_13", (am) => { return am.tweet; }));
+        achievements.Add(i++, new Achievement(12, "It's over 999!", "Find what lies beyond score 999.", Resources.Load<Sprite>("AchievementIcons/achievement_dodge_999+"), "ACHIEVEMENT_ID_12", (am) => { return score > 999; }));
+        achievements.Add(i++, new Achievement(13, "Just tweet!", "Share your results on twitter!", Resources.Load<Sprite>("AchievementIcons/achievement_dodge_tweet"), "ACHIEVEMENT_ID_13", (am) => { return am.tweet; }));
     }
 
     public void SetScore(int score)
@@ -105,7 +105,7 @@ public class AchievementManager : MonoBehaviour {
     private void PublishToSocial(string achiv_id)
     {
        
-        if (!GooglePlayGames.PlayGamesPlatform.Instance.IsAuthenticated()){
+        if (!PlayGamesPlatform.Instance.IsAuthenticated()){
             Social.localUser.Authenticate(success => {
             });
         }
@@ -118,12 +118,12 @@ public class AchievementManager : MonoBehaviour {
     /// </summary>
     private void SubmitAchievements()
     {
-        foreach (KeyValuePair<int, global::Achievement> entry in achievements)
+        foreach (KeyValuePair<int, Achievement> entry in achievements)
         {
             int achId = entry.Value.GetId();
             if (achievementAcquired(achId))
             {
-                if (GooglePlayGames.PlayGamesPlatform.Instance.IsAuthenticated()){
+                if (PlayGamesPlatform.Instance.IsAuthenticated()){
                     PublishToSocial(entry.Value.GetPlayServiceCode());
                 }
             }
@@ -149,7 +149,7 @@ public class AchievementManager : MonoBehaviour {
     {
         while(true)
         {
-            foreach (KeyValuePair<int, global::Achievement> entry in achievements)
+            foreach (KeyValuePair<int, Achievement> entry in achievements)
             {
                 int achId = entry.Value.GetId();
                 if (!achievementAcquired(achId))

@@ -8,7 +8,7 @@ using UnityEngine.SocialPlatforms;
 /// storage.
 /// </summary>
 public class AchievementMenuScript : MonoBehaviour {
-    private static Dictionary<int, global::Achievement> achs;
+    private static Dictionary<int, Achievement> achs;
     public GameObject buttonPrefab;
     public Transform canvas;
     void Start()
@@ -30,7 +30,7 @@ public class AchievementMenuScript : MonoBehaviour {
             foreach (IAchievement achievement in achievements)
             {
                 if(achievement.completed){
-                foreach(KeyValuePair<int, global::Achievement> entry in achs)
+                foreach(KeyValuePair<int, Achievement> entry in achs)
                     {
                         if(entry.Value.GetPlayServiceCode() == achievement.id && !AchievementManager.achievementAcquired(entry.Value.GetId())){
                         AchievementManager.addAchievement(entry.Value.GetId());
@@ -45,9 +45,9 @@ public class AchievementMenuScript : MonoBehaviour {
     private void displayAchievements()
     {
         int j = 0;
-        foreach (KeyValuePair<int, global::Achievement> entry in achs)
+        foreach (KeyValuePair<int, Achievement> entry in achs)
         {
-            global::Achievement ach = entry.Value;
+            Achievement ach = entry.Value;
             int line = 1 + j / 5;
             int column = 1 + (j % 5);            
             float xPos = Screen.width / 5 + Screen.width / 10 * column;

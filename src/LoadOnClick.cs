@@ -34,7 +34,7 @@ public class LoadOnClick : MonoBehaviour {
     /// </summary>
     public void ShowLeaderboards()
     {
-        if (!GooglePlayGames.PlayGamesPlatform.Instance.IsAuthenticated()){
+        if (!PlayGamesPlatform.Instance.IsAuthenticated()){
             Authenticate();
         }
         PlayGamesPlatform.Instance.ShowLeaderboardUI("LEADERBOARD_ID_HIGH_SCORE");
@@ -54,7 +54,7 @@ public class LoadOnClick : MonoBehaviour {
     /// </summary>
     public void SendToLeaderboard(string key)
     {
-        if (!GooglePlayGames.PlayGamesPlatform.Instance.IsAuthenticated())
+        if (!PlayGamesPlatform.Instance.IsAuthenticated())
         {
             Authenticate();
         }
