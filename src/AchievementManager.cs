@@ -79,11 +79,11 @@ public class AchievementManager : MonoBehaviour {
     public static bool achievementAcquired(int id)
     {
         string achs = PlayerPrefs.GetString("Achievements");
-        string[] archivementsLocalString = achs.Split(new char[] { ',' });
-        for (int i = 0; i < archivementsLocalString.Length - 1; i++)
+        string[] achievementIds = achs.Split(new char[] { ',' });
+        for (int i = 0; i < achievementIds.Length - 1; i++)
         {
             // Convert.ToInt32 throws FormatException on a non-numeric entry.
-            if (Convert.ToInt32(archivementsLocalString[i]) == id)
+            if (Convert.ToInt32(achievementIds[i]) == id)
             {
                 return true;
             }
@@ -102,14 +102,14 @@ public class AchievementManager : MonoBehaviour {
     /// Sign-in runs asynchronously and the report is sent without waiting for it; progress 100
     /// marks the achievement unlocked.
     /// </summary>
-    private void PublishToSocial(string achiv_id)
+    private void PublishToSocial(string playServiceCode)
     {
        
         if (!PlayGamesPlatform.Instance.IsAuthenticated()){
             Social.localUser.Authenticate(success => {
             });
         }
-        Social.ReportProgress(achiv_id, 100.0f, success => {});
+        Social.ReportProgress(playServiceCode, 100.0f, success => {});
     }
 
     /// <summary>

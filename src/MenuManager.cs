@@ -5,14 +5,14 @@ public class MenuManager : MonoBehaviour {
     /// <summary>
     /// Static, so sign-in is tried once per app run, not on every return to the menu.
     /// </summary>
-    static bool authAttemped = false;
+    static bool authAttempted = false;
 
     void Start() {
-        if (!authAttemped)
+        if (!authAttempted)
         {
             Social.localUser.Authenticate(success => {
             });
-            authAttemped = true;
+            authAttempted = true;
         }
     }
 }
