@@ -4,12 +4,12 @@ public class CloudRecyclerScript : MonoBehaviour {
 
     void OnTriggerEnter2D(Collider2D other)
     {
-      GameObject destroyer = other.gameObject;
-      if (destroyer.tag == "Cloud")
+      GameObject cloud = other.gameObject;
+      if (cloud.tag == "Cloud")
       {
-          Vector3 cloudPosition = destroyer.GetComponent<Rigidbody2D>().position;
+          Vector3 cloudPosition = cloud.GetComponent<Rigidbody2D>().position;
           // Wraps the cloud back to x = 12 at the same height, giving an endless scroll.
-          destroyer.GetComponent<Rigidbody2D>().position = new Vector3(12, cloudPosition.y, cloudPosition.z);
+          cloud.GetComponent<Rigidbody2D>().position = new Vector3(12, cloudPosition.y, cloudPosition.z);
       }
     }
 }

@@ -6,7 +6,7 @@ public class ScoreCounterScript : MonoBehaviour {
 	public Sprite[] numbers;
 
 	int score;
-	PlayerScript playerBody;
+	PlayerScript player;
 	GUIText scoreText;
 	GameObject[] digitSlots;
 	int ndigits;
@@ -15,7 +15,7 @@ public class ScoreCounterScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		score=0;
-		playerBody = GameObject.Find("Guy").GetComponent<PlayerScript>();
+		player = GameObject.Find("Guy").GetComponent<PlayerScript>();
 		ndigits=1;
 		nextIncrease=10;
 		digitSlots=new GameObject[10];
@@ -27,7 +27,7 @@ public class ScoreCounterScript : MonoBehaviour {
 		GameObject obj=other.gameObject;
 		if(obj.tag=="Enemy" || obj.tag=="Giant Enemy"){
 			// Enemies passing after the player has died score nothing.
-			if(!playerBody.IsDead()){
+			if(!player.IsDead()){
 				increaseScore();
 				GameObject.Find("AchievementManager").GetComponent<AchievementManager>().SetScore(score);
 			}
